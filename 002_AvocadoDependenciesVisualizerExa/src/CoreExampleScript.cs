@@ -1,0 +1,6 @@
+namespace Avocado.DependenciesVisualizer.Example.Core
+{
+    public class CoreExampleScript
+    {
+    }
+}
