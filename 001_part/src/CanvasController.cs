@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The planner's canvas.
+/// </summary>
+public class CanvasController : MonoBehaviour {
+}
