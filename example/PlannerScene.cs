@@ -68,7 +68,7 @@ public class PlannerScene
     }
 
     /// <summary>
-    /// The start menu: the event system and the two wall-count panels.
+    /// The start menu: the event system and the two wall-count panels; its first frame runs.
     /// </summary>
     public void LoadMenu()
     {
@@ -85,11 +85,12 @@ public class PlannerScene
                 pan._nbOfWalls = pan == OneWall ? 1 : 2;
             }
         });
+        Engine.Frame();
     }
 
     /// <summary>
     /// The planner: room, bars, camera, lines, total, prices, options panel and the menu, with one
-    /// icon per module prefab.
+    /// icon per module prefab; its first frame runs.
     /// </summary>
     public void LoadPlanner()
     {
@@ -157,6 +158,7 @@ public class PlannerScene
             foreach (GameObject prefab in Prefabs)
                 Icons.Add(Icon(prefab));
         });
+        Engine.Frame();
     }
 
     private Collider Wall(string name, string tag)

@@ -8,7 +8,6 @@ PlannerScene scene = new PlannerScene();
 scene.LoadMenu();
 scene.Click(scene.TwoWalls);
 scene.LoadPlanner();
-Engine.Frame();
 
 scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 1.0f, 1));
 scene.AddFromMenu(scene.Icons[1], scene.OnWall(2, 1.53f, 1));

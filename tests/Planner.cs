@@ -26,7 +26,6 @@ public static class Planner
         scene.LoadMenu();
         scene.Click(walls == 1 ? scene.OneWall : scene.TwoWalls);
         scene.LoadPlanner();
-        Engine.Frame();
         return scene;
     }
 }

@@ -370,13 +370,13 @@ public class CameraController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only yaws of exactly 0 (compared with wall1[0]) or 270 (compared with wall2[0]) are checked.
-    /// Any other yaw is never flagged.
+    /// Only yaws of exactly 0 (compared with wall2[0]) or 270 (compared with wall1[0]) are checked,
+    /// both heights in millimetres. Any other yaw is never flagged.
     /// </summary>
     public bool GreaterThanWall(GameObject go)
     {
-        bool a = go.GetComponent<ModuleID>().GetTotalHeight(true) > StaticDatas.wall1[0] && go.transform.eulerAngles.y == 0;
-        bool b = go.GetComponent<ModuleID>().GetTotalHeight(true) > StaticDatas.wall2[0] && go.transform.eulerAngles.y == 270;
+        bool a = go.GetComponent<ModuleID>().GetTotalHeight(false) > StaticDatas.wall2[0] && go.transform.eulerAngles.y == 0;
+        bool b = go.GetComponent<ModuleID>().GetTotalHeight(false) > StaticDatas.wall1[0] && go.transform.eulerAngles.y == 270;
 
         return a || b;
 
