@@ -32,7 +32,7 @@ public class PlannerScene
     }
 
     /// <summary>
-    /// A module prefab: its data, its ModuleID and one body with a renderer and a collider.
+    /// A module prefab: its data, its ModuleID and collider, and one body with a renderer.
     /// </summary>
     public T Part<T>(string name, string reference, float width, float height, float depth, string layer = "Module") where T : _ModuleData, new()
     {
@@ -47,10 +47,8 @@ public class PlannerScene
             data._depth = depth;
             data._color = White;
             root.AddComponent<ModuleID>();
-            GameObject body = Child(root, "Body");
-            body.layer = root.layer;
-            body.AddComponent<MeshRenderer>().material = White;
-            body.AddComponent<BoxCollider>();
+            root.AddComponent<BoxCollider>();
+            Child(root, "Body").AddComponent<MeshRenderer>().material = White;
             return data;
         });
     }

@@ -8,10 +8,9 @@ using System.Collections.Generic;
 public class OptionPenderie : _ModuleData {
     List<GameObject> _goSupport;
     // Use this for initialization
-    void Start ()
+    void Awake ()
     {
-        // Gathered in Start, which runs after the first OnEnable; that first OnEnable would hit a
-        // null list if the object starts enabled.
+        // Gathered in Awake, which runs before the first OnEnable.
         _goSupport = StaticDatas.FindGameObjectsInRootChildWithTag(gameObject, "Removable");
     }
 

@@ -1,0 +1,76 @@
+// Test helper: the module prefabs of the jobs beyond the example's two plain modules, built as the
+// scene's prefabs would hold them.
+using UnityEngine;
+
+public static class Prefabs
+{
+    public static T Option<T>(PlannerScene scene, GameObject module, string name, float width, float height, float price) where T : _ModuleData, new()
+    {
+        return Engine.Prefab(() =>
+        {
+            GameObject option = PlannerScene.Child(module, name);
+            PlannerScene.Child(option, "Body").AddComponent<MeshRenderer>().material = scene.White;
+            T data = option.AddComponent<T>();
+            data._name = name;
+            data._width = width;
+            data._height = height;
+            data._depth = 500;
+            data._price = price;
+            data._colorPrice = price + 10;
+            data._color = scene.White;
+            data.heightOffset = 0.3f;
+            ModuleID id = module.GetComponent<ModuleID>();
+            id._optionsList.Add(data);
+            id._optionsPreview.Add(scene.Preview);
+            return data;
+        });
+    }
+
+    /// <summary>A 600 mm column with a drawer (59.90) and a top unit 2400 mm high (120.00).</summary>
+    public static GameObject WithOptions(PlannerScene scene, ModuleID.OptionMode mode = ModuleID.OptionMode.Multiple)
+    {
+        GameObject module = scene.Part<_ModuleData>("Colonne options", "COL600", 600, 2000, 500).gameObject;
+        module.GetComponent<ModuleID>().mode = mode;
+        Option<_ModuleData>(scene, module, "Tiroir", 600, 200, 59.90f);
+        Option<_ModuleData>(scene, module, "Surmeuble", 600, 2400, 120);
+        return module;
+    }
+
+    /// <summary>A column whose hanging-rail option takes out its removable shelf support.</summary>
+    public static GameObject WithRail(PlannerScene scene)
+    {
+        GameObject module = scene.Part<_ModuleData>("Colonne penderie", "COL600", 600, 2000, 500).gameObject;
+        Option<OptionPenderie>(scene, module, "Penderie", 560, 30, 25);
+        Engine.Prefab(() => Support(module, "Tablette", new Vector3(0, 0.3f, 0), 560, 20, false, false).tag = "Removable");
+        return module;
+    }
+
+    public static GameObject Styleo(PlannerScene scene)
+    {
+        StyleoModule module = scene.Part<StyleoModule>("Styleo", "COL600", 600, 2000, 500);
+        Engine.Prefab(() =>
+        {
+            module._complete = PlannerScene.Child(module.gameObject, "Complete");
+            module._half = PlannerScene.Child(module.gameObject, "Half");
+            return module;
+        });
+        return module.gameObject;
+    }
+
+    public static GameObject Shelf(PlannerScene scene)
+    {
+        return scene.Part<PlancheData>("Planche", "PLA", 600, 20, 500).gameObject;
+    }
+
+    public static Support Support(GameObject module, string name, Vector3 position, float width, float height, bool vertical, bool right)
+    {
+        Support support = PlannerScene.Child(module, name).AddComponent<Support>();
+        support.transform.localPosition = position;
+        support._width = width;
+        support._height = height;
+        support._depth = 500;
+        support._vertical = vertical;
+        support._right = right;
+        return support;
+    }
+}
