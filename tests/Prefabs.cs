@@ -73,4 +73,25 @@ public static class Prefabs
         support._right = right;
         return support;
     }
+
+    /// <summary>An 800 mm column: side panels facing in, and a fixed shelf 1.6 m up (on the floor).</summary>
+    public static GameObject WithSupports(PlannerScene scene)
+    {
+        GameObject module = scene.Part<_ModuleData>("Colonne 800", "COL800", 800, 2000, 500).gameObject;
+        Engine.Prefab(() =>
+        {
+            Support(module, "Montant gauche", new Vector3(-0.39f, 0, 0), 20, 2000, true, true);
+            Support(module, "Montant droit", new Vector3(0.39f, 0, 0), 20, 2000, true, false);
+            return Support(module, "Tablette", new Vector3(0, 0.6f, 0), 760, 20, false, false);
+        });
+        return module;
+    }
+
+    public static T Accessory<T>(PlannerScene scene, string name, float width, float height, bool vertical) where T : Accessoire, new()
+    {
+        T accessory = scene.Part<T>(name, name, width, height, 450, "Accessoire");
+        accessory._vertical = vertical;
+        accessory._price = 15;
+        return accessory;
+    }
 }
