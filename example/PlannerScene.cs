@@ -260,7 +260,7 @@ public class PlannerScene
     /// </summary>
     public void Move(GameObject obj, RaycastHit to)
     {
-        Collider grabbed = obj.GetComponentsInChildren<Collider>()[0];
+        Collider grabbed = obj.GetComponent<Collider>();
         PointAt(new RaycastHit(grabbed, obj.transform.position, Vector3.up, 4), Behind(obj));
         Input.SetMouseButton(0, true);
         Engine.Frame();
