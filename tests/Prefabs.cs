@@ -94,4 +94,31 @@ public static class Prefabs
         accessory._price = 15;
         return accessory;
     }
+
+    /// <summary>A sliding shelf in three size ranges: 200-400 mm, 401-800 mm and 801-1200 mm.</summary>
+    public static GameObject Resizable(PlannerScene scene)
+    {
+        ResizableAccessoire accessory = scene.Part<ResizableAccessoire>("Etagère coulissante", "RA", 400, 300, 450, "Accessoire");
+        accessory._mins = new float[] { 200, 401, 801 };
+        accessory._maxs = new float[] { 400, 800, 1200 };
+        accessory._prices = new float[] { 30, 45, 60 };
+        accessory._refs = new[] { "RA-S", "RA-M", "RA-L" };
+        return accessory.gameObject;
+    }
+
+    /// <summary>A 600 mm column with a 300 mm filler on its left side, carrying a panel.</summary>
+    public static GameObject WithFiller(PlannerScene scene)
+    {
+        GameObject module = scene.Part<_ModuleData>("Colonne fileur", "COL600", 600, 2000, 500).gameObject;
+        Engine.Prefab(() =>
+        {
+            AdaptableSupport filler = PlannerScene.Child(module, "Fileur").AddComponent<AdaptableSupport>();
+            filler.transform.localPosition = new Vector3(-0.45f, 0, 0);
+            filler._width = 300;
+            filler._height = 2000;
+            filler._depth = 500;
+            return PlannerScene.Child(filler.gameObject, "Panneau");
+        });
+        return module;
+    }
 }
