@@ -121,4 +121,44 @@ public static class Prefabs
         });
         return module;
     }
+
+    /// <summary>A cheek option 2800 mm high, with a left and a right panel.</summary>
+    public static JoueData Cheek(PlannerScene scene, GameObject module, bool right = true)
+    {
+        JoueData cheek = Option<JoueData>(scene, module, "Joue", 19, 2800, 35);
+        Engine.Prefab(() =>
+        {
+            cheek._joueG = PlannerScene.Child(cheek.gameObject, "Joue gauche");
+            cheek._joueG.transform.localPosition = new Vector3(-0.31f, 0, 0);
+            if (right)
+            {
+                cheek._joueD = PlannerScene.Child(cheek.gameObject, "Joue droite");
+                cheek._joueD.transform.localPosition = new Vector3(0.31f, 0, 0);
+            }
+            return cheek;
+        });
+        return cheek;
+    }
+
+    public static GameObject WithCheek(PlannerScene scene)
+    {
+        GameObject module = scene.Part<_ModuleData>("Colonne joue", "COL600", 600, 2000, 500).gameObject;
+        Cheek(scene, module);
+        return module;
+    }
+
+    /// <summary>An extension whose arm reaches 0.88 m to its left, with a cheek and two side supports.</summary>
+    public static GameObject Extension(PlannerScene scene)
+    {
+        ExtensionData extension = scene.Part<ExtensionData>("Extension", "EXT", 600, 2000, 500);
+        extension._joueData = Cheek(scene, extension.gameObject, false);
+        Engine.Prefab(() =>
+        {
+            extension._limitObject = PlannerScene.Child(extension.gameObject, "Limite");
+            extension._limitObject.transform.localPosition = new Vector3(-0.88f, 0, 0);
+            Support(extension.gameObject, "Montant gauche", new Vector3(-0.29f, 0, 0), 20, 2000, true, true);
+            return Support(extension.gameObject, "Montant droit", new Vector3(0.29f, 0, 0), 20, 2000, true, false);
+        });
+        return extension.gameObject;
+    }
 }
