@@ -10,6 +10,17 @@ public static class Planner
 {
     public static PlannerScene Open(int walls = 2, Action<PlannerScene> prefabs = null)
     {
+        Fresh();
+        PlannerScene scene = new PlannerScene();
+        prefabs?.Invoke(scene);
+        scene.LoadMenu();
+        scene.Click(walls == 1 ? scene.OneWall : scene.TwoWalls);
+        scene.LoadPlanner();
+        return scene;
+    }
+
+    public static void Fresh()
+    {
         Engine.Reset();
         StaticDatas.moduleList = StaticDatas.articleList = null;
         StaticDatas.positionList = StaticDatas.scaleList = null;
@@ -20,12 +31,5 @@ public static class Planner
         StaticDatas.wall1 = new float[] { 2750f, 2750f };
         StaticDatas.wall2 = new float[] { 2750f, 5000f };
         PlancheData.Resized = JoueData.Enabled = false;
-
-        PlannerScene scene = new PlannerScene();
-        prefabs?.Invoke(scene);
-        scene.LoadMenu();
-        scene.Click(walls == 1 ? scene.OneWall : scene.TwoWalls);
-        scene.LoadPlanner();
-        return scene;
     }
 }
