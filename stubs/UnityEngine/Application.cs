@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's application, log, JSON and inspector attributes (not the
-// engine itself). The log is kept in memory, off standard output.
+// engine itself).
 using System;
-using System.Collections.Generic;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -14,18 +13,10 @@ namespace UnityEngine
         public static string productName { get { return "Planner"; } }
     }
 
+    /// <summary>The console is not shown here: messages go nowhere, exceptions to Engine.Errors.</summary>
     public static class Debug
     {
-        /// <summary>The last messages logged, newest last.</summary>
-        public static readonly List<string> Messages = new List<string>();
-
-        public static void Log(object message)
-        {
-            if (Messages.Count >= 1000) Messages.RemoveAt(0);
-            Messages.Add(message?.ToString());
-        }
-
-        public static void LogException(Exception exception) { Log(exception); }
+        public static void Log(object message) { }
     }
 
     public static class JsonUtility

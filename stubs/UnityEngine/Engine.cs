@@ -204,7 +204,6 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Errors.Add(e.InnerException);
-                Debug.LogException(e.InnerException);
             }
         }
 

@@ -47,8 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public Material sharedMaterial { get { return _material; } set { material = value; } }
-
         /// <summary>A unit box under the object's scale.</summary>
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -90,11 +88,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-    }
+    public class BoxCollider : Collider { }
 
     public class Camera : Behaviour
     {
