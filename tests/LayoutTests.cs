@@ -107,7 +107,7 @@ public class LayoutTests
     }
 
     [Fact]
-    public void Job4_ModuleTallerThanItsWallShowsRed()
+    public void Job4_ModulesTallerThanTheirWallOrClashingShowRed()
     {
         PlannerScene scene = Planner.Open();
         GameObject module = scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 1.0f, 1));
@@ -121,6 +121,12 @@ public class LayoutTests
         StaticDatas.wall1[0] = 1900;
         Engine.Frame();
         Assert.Equal(Color.white, Tint(module));
+
+        GameObject other = scene.AddFromMenu(scene.Icons[1], scene.OnWall(2, 2.0f, 1));
+        other.transform.position = new Vector3(1.4f, 1, -0.25f);
+        Engine.Frame();
+        Assert.Equal(Color.red, Tint(module));
+        Assert.Equal(Color.red, Tint(other));
     }
 
     [Fact]
