@@ -70,7 +70,7 @@ namespace UnityEngine
                 if (m._started && m.isActiveAndEnabled && !m._destroyed) Send(m, "Update");
             foreach (MonoBehaviour m in scripts)
                 foreach (Coroutine co in m._coroutines.ToList())
-                    if (!m._destroyed && m.gameObject.activeInHierarchy && m._coroutines.Contains(co) && co.Due && !Step(m, co))
+                    if (!m._destroyed && m.gameObject.activeInHierarchy && m._coroutines.Contains(co) && co.Due && !Step(co))
                         m._coroutines.Remove(co);
             FlushDestroy();
             Input.EndFrame();
@@ -81,7 +81,7 @@ namespace UnityEngine
             for (int i = 0; i < count; i++) Frame(deltaTime);
         }
 
-        private static bool Step(MonoBehaviour owner, Coroutine co)
+        private static bool Step(Coroutine co)
         {
             try { return co.Step(); }
             catch (Exception e) { Errors.Add(e); return false; }
