@@ -143,6 +143,22 @@ public class LayoutTests
     }
 
     [Fact]
+    public void OutOfAreaRefusesAModuleWiderThanItsWallAndLeavesWall2AloneWithOneWall()
+    {
+        PlannerScene scene = Planner.Open();
+        GameObject module = scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 1.0f, 1));
+        StaticDatas.target = module;
+
+        StaticDatas.wall1[1] = 500;
+        Assert.False(StaticDatas.OutOfArea(new Vector3(0.25f, 1, -0.25f), true));
+        StaticDatas.TwoWallsUsed = false;
+        Assert.True(StaticDatas.OutOfArea(new Vector3(3, 1, -0.25f), false));
+
+        Assert.Equal(new Vector3(1, 1, -0.25f), module.transform.position);
+        StaticDatas.target = null;
+    }
+
+    [Fact]
     public void ModulesOnPerpendicularWallsKeepClearOfTheCorner()
     {
         PlannerScene scene = Planner.Open();
