@@ -77,7 +77,7 @@ public class AccessoryTests
 
         Assert.Null(rack.transform.parent);
         Assert.False(rack.WellPlaced);
-        Assert.Equal(Color.red, rack.GetComponentsInChildren<Renderer>()[0].material.color);
+        Assert.Equal(Color.red, Planner.Tint(rack.gameObject));
         Assert.False(StaticDatas.ValidateBudget());
     }
 

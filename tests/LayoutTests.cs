@@ -3,8 +3,6 @@ using Xunit;
 
 public class LayoutTests
 {
-    private static Color Tint(GameObject module) { return module.GetComponentsInChildren<Renderer>()[0].material.color; }
-
     [Fact]
     public void Job1_WallChoiceShapesTheRoom()
     {
@@ -42,7 +40,7 @@ public class LayoutTests
         Assert.Equal("249.90€", row.Price);
         Assert.Equal("249.90€ HT", scene.Total.text);
         Assert.Null(StaticDatas.target);
-        Assert.Equal(Color.white, Tint(module));
+        Assert.Equal(Color.white, Planner.Tint(module));
         Assert.Empty(Engine.Errors);
     }
 
@@ -103,7 +101,7 @@ public class LayoutTests
         scene.Move(third, scene.OnWall(2, 1.5f, 1));
 
         Assert.Equal(new Vector3(3.5f, 1, -0.25f), third.transform.position);
-        Assert.Equal(Color.white, Tint(third));
+        Assert.Equal(Color.white, Planner.Tint(third));
     }
 
     [Fact]
@@ -111,22 +109,22 @@ public class LayoutTests
     {
         PlannerScene scene = Planner.Open();
         GameObject module = scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 1.0f, 1));
-        Assert.Equal(Color.white, Tint(module));
+        Assert.Equal(Color.white, Planner.Tint(module));
 
         StaticDatas.wall2[0] = 1900;
         Engine.Frame();
-        Assert.Equal(Color.red, Tint(module));
+        Assert.Equal(Color.red, Planner.Tint(module));
 
         StaticDatas.wall2[0] = 2750;
         StaticDatas.wall1[0] = 1900;
         Engine.Frame();
-        Assert.Equal(Color.white, Tint(module));
+        Assert.Equal(Color.white, Planner.Tint(module));
 
         GameObject other = scene.AddFromMenu(scene.Icons[1], scene.OnWall(2, 2.0f, 1));
         other.transform.position = new Vector3(1.4f, 1, -0.25f);
         Engine.Frame();
-        Assert.Equal(Color.red, Tint(module));
-        Assert.Equal(Color.red, Tint(other));
+        Assert.Equal(Color.red, Planner.Tint(module));
+        Assert.Equal(Color.red, Planner.Tint(other));
     }
 
     [Fact]

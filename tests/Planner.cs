@@ -19,6 +19,12 @@ public static class Planner
         return scene;
     }
 
+    /// <summary>The colour a module shows: its first renderer's.</summary>
+    public static Color Tint(GameObject module)
+    {
+        return module.GetComponentsInChildren<Renderer>()[0].material.color;
+    }
+
     public static void Fresh()
     {
         Engine.Reset();

@@ -22,7 +22,7 @@ public class PriceAndOptionTests
         foreach (GameObject module in new[] { first, second })
         {
             Assert.Same(oak, module.GetComponent<_ModuleData>().Color);
-            Assert.Equal(oak.color, module.GetComponentsInChildren<Renderer>()[0].material.color);
+            Assert.Equal(oak.color, Planner.Tint(module));
         }
         Assert.Equal(new[] { "Colonne 600 289.90€", "Colonne 400 229.90€" }, Rows());
         Assert.Equal("519.80€ HT", scene.Total.text);

@@ -8,8 +8,6 @@ public class ShelfTests
         return Planner.Open(prefabs: s => s.Prefabs.Add(Prefabs.Shelf(s)));
     }
 
-    private static Color Tint(GameObject module) { return module.GetComponentsInChildren<Renderer>()[0].material.color; }
-
     [Fact]
     public void Job8_ShelfTakesTheGapBetweenTwoModulesAndReFitsWhenOneMoves()
     {
@@ -23,7 +21,7 @@ public class ShelfTests
         Assert.Equal(0.4f, data.WidthMeter, 4);
         Assert.Equal(0.4f, shelf.transform.localScale.x, 4);
         Assert.True(data.WellPlaced);
-        Assert.Equal(Color.white, Tint(shelf));
+        Assert.Equal(Color.white, Planner.Tint(shelf));
         Assert.Equal("39.90€", StaticDatas.articleList[2].GetComponent<Article>().Price);
         Assert.Equal("539.70€ HT", scene.Total.text);
 
@@ -49,7 +47,7 @@ public class ShelfTests
             scene.Move(right, scene.OnWall(2, x, 1));
             Assert.False(shelf.WellPlaced);
             Assert.Equal(1.05f, shelf.WidthMeter, 4);
-            Assert.Equal(Color.red, Tint(shelf.gameObject));
+            Assert.Equal(Color.red, Planner.Tint(shelf.gameObject));
             Assert.False(StaticDatas.ValidateBudget());
         }
     }
@@ -88,7 +86,7 @@ public class ShelfTests
         GameObject shelf = scene.AddFromMenu(scene.Icons[2], scene.OnWall(2, 1.6f, 0.5f));
         Assert.Equal(0.6f, shelf.GetComponent<PlancheData>().WidthMeter, 4);
         Assert.False(shelf.GetComponent<PlancheData>().WellPlaced);
-        Assert.Equal(Color.red, Tint(shelf));
+        Assert.Equal(Color.red, Planner.Tint(shelf));
 
         scene.Move(shelf, scene.OnWall(2, 1.6f, 1.0f));
         Assert.True(shelf.GetComponent<PlancheData>().WellPlaced);
