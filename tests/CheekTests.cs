@@ -42,6 +42,23 @@ public class CheekTests
     }
 
     [Fact]
+    public void OnOneWallTheCheekSideFollowsTheMiddleOfWall1AndItsModuleGoesBack()
+    {
+        PlannerScene scene = Planner.Open(1, s => s.Prefabs.Add(Prefabs.WithCheek(s)));
+        StaticDatas.wall1[1] = 4000;
+        GameObject near = scene.AddFromMenu(scene.Icons[2], scene.OnWall(1, 0.5f, 1));
+        GameObject far = scene.AddFromMenu(scene.Icons[2], scene.OnWall(1, 1.6f, 1));
+
+        CheekItem(scene, far)._toggle.isOn = true;
+        Assert.True(far.GetComponentsInChildren<JoueData>(true)[0]._joueG.activeSelf);
+        CheekItem(scene, far)._toggle.isOn = false;
+        CheekItem(scene, near)._toggle.isOn = true;
+        Assert.True(near.GetComponentsInChildren<JoueData>(true)[0]._joueG.activeSelf);
+        CheekItem(scene, near)._toggle.isOn = false;
+        Assert.Equal(-0.5f, near.transform.position.z, 4);
+    }
+
+    [Fact]
     public void AtMostTwoCheeksInTheLayout()
     {
         PlannerScene scene = Planner.Open(prefabs: s => s.Prefabs.Add(Prefabs.WithCheek(s)));

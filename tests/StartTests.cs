@@ -24,6 +24,8 @@ public class StartTests
         ar.Scale();
         Engine.Frame();
         Assert.Equal(0.5f + 0.08f / 6, scene.Bars.transform.localScale.x, 5);
+        Engine.Frames(60);
+        Assert.Equal(0.58f, scene.Bars.transform.localScale.x, 2);
 
         for (int i = 0; i < 100; i++)
         {

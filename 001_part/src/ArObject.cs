@@ -36,11 +36,12 @@ public class ArObject : MonoBehaviour
         if(newScale != scale)
         {
             Debug.Log("New scale");
-            // Each frame closes a fraction Time.deltaTime*10 of the gap to newScale.
+            // Each frame closes a fraction Time.deltaTime*10 of the gap to newScale, which holds
+            // until the scale is within 0.001 of it.
             scale = Mathf.Lerp(scale, newScale, Time.deltaTime*10);
             Debug.Log("Scale : " + scale);
             transform.localScale = new Vector3(scale, scale, scale);
-            newScale = scale;
+            if (Mathf.Abs(newScale - scale) < 0.001f) newScale = scale;
         }
     }
 

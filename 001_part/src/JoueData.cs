@@ -200,9 +200,9 @@ public class JoueData : _ModuleData {
                 if (_joueG != null) { _joueG.SetActive(false); }
             }
         } else {
-            // On a single wall, a root within half the wall2 size of the origin shows the left
+            // On a single wall, a root within half the wall 1 length of the origin shows the left
             // joue. Otherwise it shows the right one.
-            if (Mathf.Abs(this.transform.root.position.z) < StaticDatas.wall2[0] / 2000) {
+            if (Mathf.Abs(this.transform.root.position.z) < StaticDatas.wall1[1] / 2000) {
                 
                 if (_joueD != null) { _joueD.SetActive(false); }
                 if (_joueG != null) { _joueG.SetActive(true); }
@@ -268,7 +268,7 @@ public class JoueData : _ModuleData {
             }
         } else if (mode == UpdateMode.Remove) {
             
-            if (Mathf.Abs(this.transform.root.position.z) > StaticDatas.wall1[0] / 2000) {
+            if (Mathf.Abs(this.transform.root.position.z) < StaticDatas.wall1[1] / 2000) {
                 if (_joueG != null) {
                     return -19f;
                 } //left est actif
