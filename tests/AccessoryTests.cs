@@ -68,10 +68,10 @@ public class AccessoryTests
     }
 
     [Fact]
-    public void VerticalAccessoryTakesASupportOnlyFromTheSideItFaces()
+    public void AccessoryRefusesASupportOnTheSideItDoesNotFaceOrShallowerThanItself()
     {
         PlannerScene scene = Open();
-        scene.AddFromMenu(scene.Icons[2], scene.OnWall(2, 1.5f, 1));
+        GameObject column = scene.AddFromMenu(scene.Icons[2], scene.OnWall(2, 1.5f, 1));
 
         Accessoire rack = scene.AddFromMenu(scene.Icons[4], scene.OnWall(2, 1.07f, 0.5f)).GetComponent<Accessoire>();
 
@@ -79,6 +79,27 @@ public class AccessoryTests
         Assert.False(rack.WellPlaced);
         Assert.Equal(Color.red, Planner.Tint(rack.gameObject));
         Assert.False(StaticDatas.ValidateBudget());
+
+        column.GetComponentsInChildren<Support>()[2]._depth = 300;
+        Accessoire basket = scene.AddFromMenu(scene.Icons[3], scene.OnWall(2, 1.55f, 1.45f)).GetComponent<Accessoire>();
+        Assert.Null(basket.transform.parent);
+    }
+
+    [Fact]
+    public void AccessoryMovedToAnotherShelfLeavesTheFirstOne()
+    {
+        PlannerScene scene = Open();
+        GameObject left = scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 1.0f, 1));
+        scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 2.2f, 1));
+        scene.AddFromMenu(scene.Icons[0], scene.OnWall(2, 3.4f, 1));
+        GameObject first = scene.AddFromMenu(scene.Icons[6], scene.OnWall(2, 1.6f, 1.2f));
+        GameObject second = scene.AddFromMenu(scene.Icons[6], scene.OnWall(2, 2.8f, 1.2f));
+        Accessoire basket = scene.AddFromMenu(scene.Icons[3], scene.OnWall(2, 1.6f, 1.1f)).GetComponent<Accessoire>();
+
+        scene.Move(basket.gameObject, scene.OnWall(2, 2.8f, 1.1f));
+        Assert.Same(second.transform, basket.transform.parent);
+        scene.Move(left, scene.OnWall(2, 1.15f, 1));
+        Assert.Equal(0.45f, first.transform.localScale.x, 4);
     }
 
     [Fact]

@@ -700,9 +700,13 @@ public class Accessoire : _ModuleData, IDependantObject
                 }
             }
         }
-        else if (dist < minDist && datas.WidthMeter >= WidthMeter)
+        else if (!(datas as Support) && dist < minDist && datas.WidthMeter >= WidthMeter)
         {
             minDist = dist;
+            if(_support != null && _support.GetComponent<_ModuleData>() as PlancheData)
+            {
+                _support.GetComponent<PlancheData>().RemoveAccessoire();
+            }
             _support = datas.gameObject;
         }
 

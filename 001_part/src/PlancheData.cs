@@ -307,7 +307,7 @@ public class PlancheData : _ModuleData, IDependantObject {
         }
 
         float tempPos = pos1 - curSize2Meter / 2 - (pos2 + curSize1Meter / 2);
-        if (tempPos >= _minWidth && tempPos <= _maxWidth)
+        if (tempPos >= MinWidth && tempPos <= _maxWidth)
         {
             _fitSize = tempPos;
             return true;
@@ -515,7 +515,7 @@ public class PlancheData : _ModuleData, IDependantObject {
                     float temp1 = Mathf.Abs(transform.position.z);
                     pos2 = Mathf.Abs(_neareastGos[0].transform.position.x);
                     float temp = pos1 - curSize2Meter / 2 - (pos2 + curSize1Meter / 2);
-                    if (temp >= _minWidth && temp <= _maxWidth)
+                    if (temp >= MinWidth && temp <= _maxWidth)
                     {
                         _fitSize = temp;
                         return true;
@@ -530,7 +530,7 @@ public class PlancheData : _ModuleData, IDependantObject {
                     float temp1 = Mathf.Abs(transform.position.z);
                     pos2 = Mathf.Abs(_neareastGos[0].transform.position.z);
                     float temp = pos1 - curSize2Meter / 2 - (pos2 + curSize1Meter / 2);
-                    if (temp >= _minWidth && temp <= _maxWidth)
+                    if (temp >= MinWidth && temp <= _maxWidth)
                     {
                         _fitSize = temp;
                         return true;
