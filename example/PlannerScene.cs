@@ -256,16 +256,16 @@ public class PlannerScene
     }
 
     /// <summary>
-    /// Clicks a placed object, drags it to the wall point and releases.
+    /// Clicks a placed object, drags it to the wall point for the given frames and releases.
     /// </summary>
-    public void Move(GameObject obj, RaycastHit to)
+    public void Move(GameObject obj, RaycastHit to, int frames = 3)
     {
         Collider grabbed = obj.GetComponent<Collider>();
         PointAt(new RaycastHit(grabbed, obj.transform.position, Vector3.up, 4), Behind(obj));
         Input.SetMouseButton(0, true);
         Engine.Frame();
         PointAt(to);
-        Engine.Frames(3);
+        Engine.Frames(frames);
         Input.SetMouseButton(0, false);
         Engine.Frames(2);
     }

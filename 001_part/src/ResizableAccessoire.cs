@@ -275,7 +275,7 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
                 // The accessory sits half a depth of 0.505 m out from the wall; on wall 1 this is
                 // along x, otherwise along negative z.
                 float d = 0.505f;
-                if (!_wall1)
+                if (!Wall1)
                     transform.position = new Vector3(ModuleInTheMiddle(distance, gos), mousePosition.y, - d/2);
                 else transform.position = new Vector3(d / 2f, mousePosition.y, ModuleInTheMiddle(distance, gos));
                 _wellPlaced = true;
@@ -333,10 +333,9 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
 
             if (transform.eulerAngles.y == go2.transform.eulerAngles.y || go2.tag == "Angle")
             {
-                // A module lower than 0.9 m ends the whole search, and any modules after it in the
-                // list are not looked at.
+                // A module lower than 0.9 m is skipped, and the search goes on with the next one.
                 if (go2.GetComponent<_ModuleData>().HeightMeter < 0.9f)
-                    return;
+                    continue;
                     AssignDistances(go2, _neareastGos, false);
                 foreach (Support sup in go2.GetComponentsInChildren<Support>())
                 {
@@ -432,11 +431,11 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
                     if(_neareastGos[0].GetComponent<_ModuleData>().Height < _neareastGos[1].GetComponent<_ModuleData>().Height)
                         return _neareastGos[0].GetComponent<_ModuleData>().Height;
                     else return _neareastGos[1].GetComponent<_ModuleData>().Height;
-        // With no neighbour pair the wall height limit is used, wall1[0] for wall 1 and wall2[1]
+        // With no neighbour pair the wall height limit is used, wall1[0] for wall 1 and wall2[0]
         // otherwise.
         if (Wall1)
             return StaticDatas.wall1[0];
-        else return StaticDatas.wall2[1];
+        else return StaticDatas.wall2[0];
     }
 
     public Intervalle limitHeight()
@@ -456,7 +455,7 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
                         if (s.transform.position.y > transform.position.y)
                             limit.Max = limit.Max < s.transform.position.y ? limit.Max : s.transform.position.y - s.HeightMeter / 2f;
                         else
-                            limit.Min = limit.Min > s.transform.position.y ? limit.Min : s.transform.position.y - s.HeightMeter / 2f;
+                            limit.Min = limit.Min > s.transform.position.y ? limit.Min : s.transform.position.y + s.HeightMeter / 2f;
                     }
                 }
             }
@@ -662,11 +661,11 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
                     (_neareastGos[1].transform.position.x - _neareastGos[1].GetComponent<_ModuleData>().WidthMeter / 2f)));
                 distances2 = Mathf.Abs(_neareastSup[0].transform.position.x - _neareastSup[1].transform.position.x);
             }
-            if (distances1 > distances2 && distances2 > _size[0].Size)
+            if (distances1 > distances2 && distances2 > _size[0].Size / 1000f)
                 _supportMode = true;
             else
                 _supportMode = false;
-            return distances1 < distances2 && distances1 > _size[0].Size ? _neareastGos : _neareastSup;
+            return distances1 < distances2 && distances1 > _size[0].Size / 1000f ? _neareastGos : _neareastSup;
         }
         catch { return null; }
     }
@@ -794,7 +793,7 @@ public class ResizableAccessoire : _ModuleData, IDependantObject
         if (transform.eulerAngles.y != go2.transform.eulerAngles.y && go2.tag == "Angle")
             return true;
 
-        if(transform.eulerAngles.y != go2.transform.root.eulerAngles.y && go2.transform.root.tag == " Angle")
+        if(transform.eulerAngles.y != go2.transform.root.eulerAngles.y && go2.transform.root.tag == "Angle")
         {
             float height = DistanceHeight(go2);
             mindistance = DistanceMin(go2);
