@@ -22,7 +22,7 @@ public class IntervalleTests
         Assert.True(i + 1 == new Intervalle(3, 6));
         Assert.True(i - 1 == new Intervalle(1, 4));
         Assert.True(i + new Intervalle(1, 2) == new Intervalle(3, 7));
-        Assert.True(i - new Intervalle(1, 2) == new Intervalle(1, 3));
+        Assert.True(i - new Intervalle(1, 2) == new Intervalle(0, 4));
         Assert.True(i != new Intervalle(2, 6));
 
         Assert.True(i < 6 && !(i < 5));

@@ -34,6 +34,29 @@ public class PriceAndOptionTests
     }
 
     [Fact]
+    public void PartsTaggedKeepColorKeepTheirOwnColourThroughColourChangeAndSelection()
+    {
+        Color blue = new Color(0.2f, 0.3f, 0.9f);
+        PlannerScene scene = Planner.Open(prefabs: s =>
+        {
+            GameObject module = s.Part<_ModuleData>("Colonne miroir", "COL600", 600, 2000, 500).gameObject;
+            Engine.Prefab(() =>
+            {
+                GameObject mirror = PlannerScene.Child(module, "Miroir");
+                mirror.tag = "KeepColor";
+                mirror.AddComponent<MeshRenderer>().material = new Material((Shader)null) { name = "Verre", color = blue };
+                return mirror;
+            });
+            s.Prefabs.Add(module);
+        });
+        GameObject placed = scene.AddFromMenu(scene.Icons[2], scene.OnWall(2, 1.0f, 1));
+        StaticDatas.ChangeAllColors(new Material((Shader)null) { name = "Chêne" });
+        scene.Move(placed, scene.OnWall(2, 1.5f, 1));
+
+        Assert.Equal(blue, placed.GetComponentsInChildren<Renderer>().Single(r => r.tag == "KeepColor").material.color);
+    }
+
+    [Fact]
     public void Job7_OptionsAreTickedShownPricedAndCounted()
     {
         PlannerScene scene = Planner.Open(prefabs: s => s.Prefabs.Add(Prefabs.WithOptions(s)));

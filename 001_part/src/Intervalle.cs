@@ -71,8 +71,8 @@ public class Intervalle {
     }
     public static Intervalle operator -(Intervalle i1, Intervalle i2) {
         float _min, _max;
-        _min = ((i1.Min - i2.Min) < (i1.Max - i2.Max)) ? (i1.Min - i2.Min) : (i1.Max - i2.Max);
-        _max = ((i1.Min - i2.Min) > (i1.Max - i2.Max)) ? (i1.Min - i2.Min) : (i1.Max - i2.Max);
+        _min = ((i1.Min - i2.Max) < (i1.Max - i2.Min)) ? (i1.Min - i2.Max) : (i1.Max - i2.Min);
+        _max = ((i1.Min - i2.Max) > (i1.Max - i2.Min)) ? (i1.Min - i2.Max) : (i1.Max - i2.Min);
         return new Intervalle(_min, _max);
     }
 

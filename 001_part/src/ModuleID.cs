@@ -275,12 +275,15 @@ public class ModuleID : MonoBehaviour {
 
     /// <summary>
     /// Red marks an error, cyan a normal selection; Deselect puts back the stored colour material.
+    /// Renderers tagged KeepColor are left to their own material by both.
     /// </summary>
     public void Select(bool error)
     {
         Renderer[] rend = GetComponentsInChildren<Renderer>();
         for (int i = 0; i < rend.Length; i++)
         {
+            if (rend[i].tag == "KeepColor")
+                continue;
             if (error)
                 rend[i].material.color = new Color32(255, 0, 0, 255);
             else
@@ -292,7 +295,8 @@ public class ModuleID : MonoBehaviour {
         Renderer[] rend = GetComponentsInChildren<Renderer>();
         for (int i = 0; i < rend.Length; i++)
         {
-            rend[i].material = GetComponent<_ModuleData>().Color;
+            if (rend[i].tag != "KeepColor")
+                rend[i].material = GetComponent<_ModuleData>().Color;
         }
     }
 

@@ -443,7 +443,7 @@ public class PlancheData : _ModuleData, IDependantObject {
     public bool touchingLowModule(float height)
     {
         // Shelves whose bottom is above the height cannot touch low units.
-        if (transform.position.y > height - HeightMeter / 2)
+        if (transform.position.y > height + HeightMeter / 2)
             return false;
         Intervalle curIntervalle;
         float curPos;

@@ -64,7 +64,7 @@ public class Support : _ModuleData
         }
         else
         {
-            x1 = new Intervalle(pos.x / 2f, pos.x + width / 2f);
+            x1 = new Intervalle(pos.x - width / 2f, pos.x + width / 2f);
             y1 = new Intervalle(pos.y - height / 2f, pos.y + height / 2f);
             z1 = new Intervalle(pos.z - depth / 2f, pos.z + depth / 2f);
 
